@@ -84,7 +84,10 @@ namespace System.Management
                     list.Add(Make("Capacity", MemInfoKB("MemTotal") * 1024));
                     break;
                 case "Win32_NetworkAdapterConfiguration":
-                    foreach (string dir in Directory.GetDirectories("/sys/class/net"))
+                    // WMI lists adapters by index; here that is the interface index, so lo comes first.
+                    string[] dirs = Directory.GetDirectories("/sys/class/net");
+                    Array.Sort(Array.ConvertAll(dirs, d => int.Parse(File.ReadAllText(d + "/ifindex"))), dirs);
+                    foreach (string dir in dirs)
                     {
                         string mac = null;
                         try { mac = File.ReadAllText(Path.Combine(dir, "address")).Trim().ToUpperInvariant(); }

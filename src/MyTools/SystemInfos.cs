@@ -29,14 +29,15 @@ namespace MyTools
         public static object GetInfo(string objecttype, string property)
         {
             // The cache key is objecttype and property joined. A hit reruns the stored query and
-            // returns the first object's value, even when that value is null.
+            // returns the first non-null value, as the first query does.
             if (ht.ContainsKey(objecttype + property))
             {
                 ManagementObjectSearcher ms = (ManagementObjectSearcher)ht[objecttype + property];
                 foreach (ManagementObject mo in ms.Get())
                 {
                     PropertyData pd = mo.Properties[property];
-                    return pd.Value;
+                    if (pd.Value != null)
+                        return pd.Value;
                 }
             }
             try

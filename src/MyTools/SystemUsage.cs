@@ -21,14 +21,16 @@ namespace MyTools
    
        public SystemUsage()
        {
-           // Any failure leaves the counters null, and the getters then return 0 instead of
-           // throwing.
+           // The total CPU counter needs no process instance, so it is created first; a later
+           // failure leaves only the remaining counters null, and their getters then return 0
+           // instead of throwing.
            try
            {
+               cpuCounter = new PerformanceCounter("Processor", "% Processor Time", "_Total");
+
                string instanceName = GetCurrentProcessInstanceName();
    
                cpuCounterInstance = new PerformanceCounter("Process", "% Processor Time", instanceName);
-               cpuCounter = new PerformanceCounter("Processor", "% Processor Time", "_Total");
     
                ramCounter = new PerformanceCounter("Memory", "Available Bytes");
 

@@ -19,6 +19,13 @@ namespace CPUClock.Tests
                 Assert.StartsWith("Available RAM: ", Ui.Text(f, "label_ram"));
                 Assert.StartsWith("Used RAM: ", Ui.Text(f, "label_ramusage"));
                 Assert.StartsWith("CrazyInfo  Time: ", f.Text);
+
+                // Readings of this machine: installed RAM, and the used share of it.
+                string[] ram = Ui.Text(f, "label_ram").Split(' ');
+                Assert.True(double.Parse(ram[2]) > 0);
+                string[] used = Ui.Text(f, "label_ramusage").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                double percent = double.Parse(used[4]);
+                Assert.InRange(percent, 0.01, 99.99);
             }
             finally
             {
