@@ -426,7 +426,9 @@ namespace CPUClock
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{	
-			Application.Exit();
+			// Closing the main form ends Application.Run and, unlike Application.Exit under Mono,
+			// raises Closed, so Form1_Closed saves the settings.
+			this.Close();
 		}
 
 		private void Quit_Click(object sender, System.EventArgs e)
