@@ -408,6 +408,8 @@ namespace CPUClock
 			xml.Write("WINDOW_OPACITY",(int)Math.Round(this.Opacity*100));
 
 			xml.Close();
+			// Hidden here, or Mono removes the icon in its finalizer after the X connection is gone.
+			this.notifyIcon1.Visible = false;
 		}
 
 		private void Form1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -434,12 +436,14 @@ namespace CPUClock
 		private void Quit_Click(object sender, System.EventArgs e)
 		{
 			// Raising TopMost briefly brings the window forward; DoEvents and the pause let that
-			// take effect before the earlier setting returns.
+			// take effect before the earlier setting returns, and Activate raises the window
+			// where the window manager ignores the TopMost toggle (Mono).
 			bool topmost = this.TopMost;
 			this.TopMost = true;
 			Application.DoEvents();
 			System.Threading.Thread.Sleep(100);
 			this.TopMost = topmost;
+			this.Activate();
 		}
 
 		private void menuItem2_Click(object sender, System.EventArgs e)

@@ -19,7 +19,7 @@ namespace CPUClock.Tests
                 Assert.StartsWith("CPU Usage System: ", Ui.Text(f, "label_usage"));
                 Assert.StartsWith("Available RAM: ", Ui.Text(f, "label_ram"));
                 Assert.StartsWith("Used RAM: ", Ui.Text(f, "label_ramusage"));
-                Assert.StartsWith("CrazyInfo  Time: ", f.Text);
+                Assert.StartsWith(SET.Name + "  Time: ", f.Text);
 
                 // Readings of this machine: installed RAM, and the used share of it.
                 string[] ram = Ui.Text(f, "label_ram").Split(' ');
@@ -59,7 +59,7 @@ namespace CPUClock.Tests
             try
             {
                 ((Button)f.Controls.Find("button1", false)[0]).PerformClick();
-                Assert.Equal("CrazyInfo 1.4", shown);
+                Assert.Equal(SET.Name + " " + SET.Version, shown);
             }
             finally
             {
@@ -78,6 +78,7 @@ namespace CPUClock.Tests
             f.Location = where;
             Ui.Field<MenuItem>(f, "menuItem1").PerformClick();
             Assert.True(f.IsDisposed);
+            Assert.False(Ui.Field<NotifyIcon>(f, "notifyIcon1").Visible);
 
             ReadXML xml = new ReadXML(System.IO.Path.Combine(dir, "settings.xml"));
             Assert.True(xml.ReadBool("WINDOW_TOPMOST", false));
