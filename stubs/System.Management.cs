@@ -75,7 +75,7 @@ namespace System.Management
                     object max = ReadKHz("cpuinfo_max_freq");
                     list.Add(Make("Name", cpu.ContainsKey("model name") ? cpu["model name"] : null,
                         "CurrentClockSpeed", clock, "MaxClockSpeed", max != null ? max : clock,
-                        "CurrentVoltage", null, "ProcessorId", null));
+                        "CurrentVoltage", null, "ProcessorId", ProcessorId(cpu)));
                     break;
                 case "Win32_OperatingSystem":
                     list.Add(Make("FreePhysicalMemory", MemInfoKB("MemAvailable")));
@@ -128,6 +128,39 @@ namespace System.Management
                 if (!d.ContainsKey(key)) d[key] = line.Substring(i + 1).Trim();
             }
             return d;
+        }
+
+        // Leaf 1 EDX bits of CPUID by their /proc/cpuinfo flag names; bits 10 and 20 are reserved.
+        private static readonly string[] EdxFlags = { "fpu", "vme", "de", "pse", "tsc", "msr", "pae", "mce",
+            "cx8", "apic", null, "sep", "mtrr", "pge", "mca", "cmov", "pat", "pse36", "pn", "clflush", null,
+            "dts", "acpi", "mmx", "fxsr", "sse", "sse2", "ss", "ht", "tm", "ia64", "pbe" };
+
+        /// <summary>
+        /// WMI's ProcessorId: CPUID leaf 1 EDX then EAX on x86, the MIDR on Arm, as 16 hex digits;
+        /// null where /proc/cpuinfo has neither set of fields.
+        /// </summary>
+        private static string ProcessorId(Dictionary<string, string> cpu)
+        {
+            if (cpu.ContainsKey("cpu family") && cpu.ContainsKey("model") && cpu.ContainsKey("stepping"))
+            {
+                uint family = uint.Parse(cpu["cpu family"]), model = uint.Parse(cpu["model"]);
+                uint eax = uint.Parse(cpu["stepping"]) | (model & 0xF) << 4 | Math.Min(family, 15) << 8
+                    | (model >> 4) << 16 | (family > 15 ? family - 15 : 0) << 20;
+                uint edx = 0;
+                string[] flags = cpu.ContainsKey("flags") ? cpu["flags"].Split(' ') : new string[0];
+                for (int bit = 0; bit < 32; bit++)
+                    if (EdxFlags[bit] != null && Array.IndexOf(flags, EdxFlags[bit]) >= 0)
+                        edx |= 1u << bit;
+                return edx.ToString("X8") + eax.ToString("X8");
+            }
+            if (cpu.ContainsKey("CPU implementer") && cpu.ContainsKey("CPU variant") && cpu.ContainsKey("CPU part")
+                && cpu.ContainsKey("CPU revision"))
+            {
+                ulong midr = Convert.ToUInt64(cpu["CPU implementer"], 16) << 24 | Convert.ToUInt64(cpu["CPU variant"], 16) << 20
+                    | 0xFUL << 16 | Convert.ToUInt64(cpu["CPU part"], 16) << 4 | ulong.Parse(cpu["CPU revision"]);
+                return midr.ToString("X16");
+            }
+            return null;
         }
 
         private static ulong MemInfoKB(string key)

@@ -58,6 +58,15 @@ namespace MyToolsExample
             string[] macs = SystemInfos.GetMACAddresses();
             Console.WriteLine("System: MAC " + SystemInfos.GetMACAddress() + ", all: " + (macs == null ? "" : string.Join(",", macs)));
 
+            // System usage: a counter's first reading is 0, so each is read again after a busy moment.
+            SystemUsage usage = new SystemUsage();
+            usage.getCurrentCpuUsageTotal();
+            usage.getCurrentCpuUsageInstance();
+            System.Diagnostics.Stopwatch busy = System.Diagnostics.Stopwatch.StartNew();
+            while (busy.ElapsedMilliseconds < 500) { }
+            Console.WriteLine("SystemUsage: CPU " + usage.getCurrentCpuUsageTotal() + " %, this process "
+                + usage.getCurrentCpuUsageInstance() + " %, available RAM " + usage.getAvailableRAM() + " bytes");
+
             // Timing, time spans, random numbers
             TTime t = new TTime();
             t.Start();

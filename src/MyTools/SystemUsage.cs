@@ -32,7 +32,11 @@ namespace MyTools
    
                cpuCounterInstance = new PerformanceCounter("Process", "% Processor Time", instanceName);
     
-               ramCounter = new PerformanceCounter("Memory", "Available Bytes");
+               // Mono has no "Memory" category; its "Mono Memory" category counts in bytes too.
+               if (PerformanceCounterCategory.Exists("Memory"))
+                   ramCounter = new PerformanceCounter("Memory", "Available Bytes");
+               else
+                   ramCounter = new PerformanceCounter("Mono Memory", "Available Physical Memory");
 
                // Min and max start at the current value so the first sample cannot fall outside
                // the range.
@@ -67,6 +71,10 @@ namespace MyTools
 
          foreach (string instance in instances)
          {
+            // Mono names each instance "pid/name" and its "ID Process" counter reads 0, so the
+            // pid is found in the name there.
+            if (instance.StartsWith(pid + "/"))
+               return instance;
              
             using(PerformanceCounter cnt = new PerformanceCounter("Process", 
                                                                   "ID Process", instance, true))

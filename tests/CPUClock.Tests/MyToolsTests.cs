@@ -150,13 +150,13 @@ namespace CPUClock.Tests
         }
 
         [Fact]
-        public void FreeMemoryLiesBelowTheInstalledAndMissingValuesGiveEmpty()
+        public void FreeMemoryLiesBelowTheInstalledAndTheCpuIdHas16HexDigits()
         {
             long total = SystemInfos.GetAvailablePhysicalMemory();
             Assert.InRange(SystemInfos.GetFreePhysicalMemory(), 1, total / 1024);
-            // No source reports these here: the string getter gives "" and the number 0.
-            Assert.Equal("", SystemInfos.GetCPUId());
+            // No source reports a voltage here: the number getter gives 0.
             Assert.Equal(0, SystemInfos.GetCurrentCPUVoltage());
+            Assert.Matches("^[0-9A-F]{16}$", SystemInfos.GetCPUId());
         }
 
         [Fact]
@@ -169,13 +169,16 @@ namespace CPUClock.Tests
         }
 
         [Fact]
-        public void TotalCpuUsageRisesUnderLoad()
+        public void CpuUsageRisesUnderLoadAndAvailableRamLiesWithinTheInstalled()
         {
             SystemUsage usage = new SystemUsage();
             usage.getCurrentCpuUsageTotal();
+            usage.getCurrentCpuUsageInstance();
             Stopwatch sw = Stopwatch.StartNew();
             while (sw.ElapsedMilliseconds < 500) { }
             Assert.InRange(usage.getCurrentCpuUsageTotal(), 0.01f, 100f);
+            Assert.True(usage.getCurrentCpuUsageInstance() > 0);
+            Assert.InRange(usage.getAvailableRAM(), 1f, SystemInfos.GetAvailablePhysicalMemory());
         }
     }
 
