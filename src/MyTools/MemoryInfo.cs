@@ -14,15 +14,15 @@ namespace MyTools
             public uint dwLength; 
             public uint dwMemoryLoad;
             /// <summary>
-            /// 32-bit fields cap each value at about 4 GB, so larger sizes do not show their real
-            /// amount.
+            /// Pointer-sized (SIZE_T) like the native fields, so only a 32-bit process caps each
+            /// value at about 4 GB.
             /// </summary>
-            public uint dwTotalPhys;
-            public uint dwAvailPhys;
-            public uint dwTotalPageFile;
-            public uint dwAvailPageFile;
-            public uint dwTotalVirtual;
-            public uint dwAvailVirtual;
+            public System.UIntPtr dwTotalPhys;
+            public System.UIntPtr dwAvailPhys;
+            public System.UIntPtr dwTotalPageFile;
+            public System.UIntPtr dwAvailPageFile;
+            public System.UIntPtr dwTotalVirtual;
+            public System.UIntPtr dwAvailVirtual;
         }
 
         [DllImport("kernel32.dll", SetLastError = true)]
@@ -44,13 +44,13 @@ namespace MyTools
             }
         }
 
-        public static uint GetAvailablePhysicalMemory() // in Bytes!
+        public static ulong GetAvailablePhysicalMemory() // in Bytes!
         {
             MEMORY_STATUS memstatus = new MEMORY_STATUS();
             try
             {
                 GlobalMemoryStatus(out memstatus);
-                return memstatus.dwAvailPhys;
+                return (ulong)memstatus.dwAvailPhys;
             }
             catch (System.Exception ex)
             {

@@ -3,6 +3,7 @@
  * FileHelper.FreeSpace2), for Linux. Built with gcc into libkernel32.so by MyTools.csproj;
  * MyTools.dll.config maps kernel32.dll to it under Mono. Signatures as the DllImports declare.
  */
+#include <stddef.h>
 #include <stdint.h>
 #include <time.h>
 #include <sys/sysinfo.h>
@@ -24,23 +25,18 @@ int16_t QueryPerformanceFrequency(int64_t *x)
     return 1;
 }
 
+/* As the Win32 MEMORYSTATUS: two DWORDs, then SIZE_T sizes. */
 typedef struct
 {
     uint32_t dwLength;
     uint32_t dwMemoryLoad;
-    uint32_t dwTotalPhys;
-    uint32_t dwAvailPhys;
-    uint32_t dwTotalPageFile;
-    uint32_t dwAvailPageFile;
-    uint32_t dwTotalVirtual;
-    uint32_t dwAvailVirtual;
+    size_t dwTotalPhys;
+    size_t dwAvailPhys;
+    size_t dwTotalPageFile;
+    size_t dwAvailPageFile;
+    size_t dwTotalVirtual;
+    size_t dwAvailVirtual;
 } MEMORY_STATUS;
-
-/* The fields are 32 bits wide, so each size is capped at 0xFFFFFFFF. */
-static uint32_t cap(unsigned long long v)
-{
-    return v > 0xFFFFFFFFULL ? 0xFFFFFFFFU : (uint32_t)v;
-}
 
 void GlobalMemoryStatus(MEMORY_STATUS *ms)
 {
@@ -53,13 +49,13 @@ void GlobalMemoryStatus(MEMORY_STATUS *ms)
     total = si.totalram * unit;
     avail = (si.freeram + si.bufferram) * unit;
     ms->dwMemoryLoad = total ? (uint32_t)(100 - avail * 100 / total) : 0;
-    ms->dwTotalPhys = cap(total);
-    ms->dwAvailPhys = cap(avail);
-    ms->dwTotalPageFile = cap(total + si.totalswap * unit);
-    ms->dwAvailPageFile = cap(avail + si.freeswap * unit);
-    /* A 64-bit process's address space is far above the cap. */
-    ms->dwTotalVirtual = 0xFFFFFFFFU;
-    ms->dwAvailVirtual = 0xFFFFFFFFU;
+    ms->dwTotalPhys = total;
+    ms->dwAvailPhys = avail;
+    ms->dwTotalPageFile = total + si.totalswap * unit;
+    ms->dwAvailPageFile = avail + si.freeswap * unit;
+    /* The address space is not measured; no caller reads these two. */
+    ms->dwTotalVirtual = SIZE_MAX;
+    ms->dwAvailVirtual = SIZE_MAX;
 }
 
 int32_t GetDiskFreeSpaceEx(const char *directoryName, int64_t *freeBytesAvailable,

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using MyTools;
 using Xunit;
@@ -144,9 +145,9 @@ namespace CPUClock.Tests
         public void MemoryStatusHasThisMachinesMemory()
         {
             MemoryInfo.MEMORY_STATUS ms = MemoryInfo.GetMemoryStatus();
-            Assert.Equal(32U, ms.dwLength);
-            Assert.True(ms.dwTotalPhys > 0);
-            Assert.InRange(MemoryInfo.GetAvailablePhysicalMemory(), 1U, ms.dwTotalPhys);
+            Assert.Equal((uint)Marshal.SizeOf(typeof(MemoryInfo.MEMORY_STATUS)), ms.dwLength);
+            Assert.Equal((ulong)SystemInfos.GetAvailablePhysicalMemory(), (ulong)ms.dwTotalPhys);
+            Assert.InRange(MemoryInfo.GetAvailablePhysicalMemory(), 1UL, (ulong)ms.dwTotalPhys);
         }
 
         [Fact]
