@@ -240,17 +240,19 @@ namespace MyTools
         /// <summary>
         /// Writes the whole buffer as a new file under a root named Datas, preceded by a comment
         /// holding the date, time and file name. An empty buffer leaves the file untouched. The
-        /// buffer is not cleared, so a second Close writes everything again.
+        /// buffer is not cleared, so a second Close writes everything again. Returns false when the
+        /// file could not be written.
         /// </summary>
-        public void Close()
+        public bool Close()
         {
             if (elemente.Count == 0)
             {
-                return;
+                return true;
             }
+            XmlTextWriter xmlout = null;
             try
             {
-                XmlTextWriter xmlout = new XmlTextWriter(xmlfilename, encoding);
+                xmlout = new XmlTextWriter(xmlfilename, encoding);
                 xmlout.Formatting = System.Xml.Formatting.Indented;
                 xmlout.WriteStartDocument();
                 string dat = DateTime.Now.ToLongDateString() + "  " +
@@ -288,29 +290,38 @@ namespace MyTools
             }
             catch (System.Exception ex)
             {
-                // Write errors are dropped here, and the caller gets no indication.
+                // The writer is closed so the file is not left open; the result tells the caller.
                 string m = ex.Message;
+                if (xmlout != null)
+                {
+                    try { xmlout.Close(); } catch { }
+                }
+                return false;
             }
+            return true;
         }
         /// <summary>
         /// löscht alle Einträge des angegebenen Namens aus der Datei
         /// </summary>
         /// <param name="xmlfilename">vollständiger Dateiname</param>
         /// <param name="element">Name des Eintrags</param>
-        public static void RemoveAllOf(string xmlfilename, string element)
+        /// <returns>false, wenn die Datei nicht gelesen oder geschrieben werden konnte</returns>
+        public static bool RemoveAllOf(string xmlfilename, string element)
         {
             Encoding encod = Encoding.GetEncoding("ISO-8859-1");
             // The file is read in full into a flat list and then rewritten. The Datas root and
             // every element with the given name are left out.
             List<Eintrag> elemente = new List<Eintrag>();
+            XmlTextReader xmlin = null;
             try
             {
-                XmlTextReader xmlin = new XmlTextReader(xmlfilename);
+                xmlin = new XmlTextReader(xmlfilename);
                 xmlin.XmlResolver = null;
-                // The rewrite uses the same encoding the file was read with.
-                encod = xmlin.Encoding;
                 while (xmlin.Read())
                 {
+                    // The rewrite uses the same encoding the file was read with; the reader knows it
+                    // only once it has read.
+                    encod = xmlin.Encoding;
                     if (xmlin.NodeType == XmlNodeType.Element && xmlin.Name != element && xmlin.Name != "Datas")
                     {
                         Eintrag e = new Eintrag();
@@ -328,11 +339,13 @@ namespace MyTools
             catch
             {
                 // A missing or unreadable file is left as it is, and no file is created.
-                return;
+                if (xmlin != null) xmlin.Close();
+                return false;
             }
+            XmlTextWriter xmlout = null;
             try
             {
-                XmlTextWriter xmlout = new XmlTextWriter(xmlfilename, encod);
+                xmlout = new XmlTextWriter(xmlfilename, encod);
                 xmlout.Formatting = System.Xml.Formatting.Indented;
                 xmlout.WriteStartDocument();
                 // Comments from the old file are not kept; a new header comment replaces them.
@@ -358,7 +371,13 @@ namespace MyTools
             catch (Exception ex)
             {
                 string m = ex.Message;
+                if (xmlout != null)
+                {
+                    try { xmlout.Close(); } catch { }
+                }
+                return false;
             }
+            return true;
         }
         /// <summary>
         /// fügt einen Eintrag am Ende der Datei hinzu
@@ -366,19 +385,21 @@ namespace MyTools
         /// <param name="xmlfilename">vollständiger Dateiname</param>
         /// <param name="element">Bezeichnung des Eintrags</param>
         /// <param name="tvalue">Inhalt</param>
-        public static void AddElement(string xmlfilename, string element, string tvalue)
+        /// <returns>false, wenn die Datei nicht gelesen oder geschrieben werden konnte</returns>
+        public static bool AddElement(string xmlfilename, string element, string tvalue)
         {
             Encoding encod = Encoding.GetEncoding("ISO-8859-1");
             // Rewrites the whole file with the new entry appended last. An existing, readable file
             // is required; otherwise nothing is written.
             List<Eintrag> elemente = new List<Eintrag>();
+            XmlTextReader xmlin = null;
             try
             {
-                XmlTextReader xmlin = new XmlTextReader(xmlfilename);
+                xmlin = new XmlTextReader(xmlfilename);
                 xmlin.XmlResolver = null;
-                encod = xmlin.Encoding;
                 while (xmlin.Read())
                 {
+                    encod = xmlin.Encoding;
                     if (xmlin.NodeType == XmlNodeType.Element && xmlin.Name != "Datas")
                     {
                         Eintrag e = new Eintrag();
@@ -392,15 +413,17 @@ namespace MyTools
             }
             catch
             {
-                return;
+                if (xmlin != null) xmlin.Close();
+                return false;
             }
             Eintrag e2 = new Eintrag();
             e2.element = element;
             e2.tvalue = tvalue;
             elemente.Add(e2);
+            XmlTextWriter xmlout = null;
             try
             {
-                XmlTextWriter xmlout = new XmlTextWriter(xmlfilename, encod);
+                xmlout = new XmlTextWriter(xmlfilename, encod);
                 xmlout.Formatting = System.Xml.Formatting.Indented;
                 xmlout.WriteStartDocument();
                 string dat = "  " + DateTime.Now.ToLongDateString() + "  " + DateTime.Now.ToLongTimeString()
@@ -422,7 +445,13 @@ namespace MyTools
             }
             catch
             {
+                if (xmlout != null)
+                {
+                    try { xmlout.Close(); } catch { }
+                }
+                return false;
             }
+            return true;
         }
         /// <summary>
         /// fügt einen XML-Eintrag am Ende hinzu
@@ -430,65 +459,75 @@ namespace MyTools
         /// <param name="xmlfilename">vollständiger Dateiname</param>
         /// <param name="element">Bezeichnung</param>
         /// <param name="wert">Wert</param>
-        public static void AddElement(string xmlfilename, string element, int wert)
+        public static bool AddElement(string xmlfilename, string element, int wert)
         {
-            AddElement(xmlfilename, element, wert.ToString());
+            return AddElement(xmlfilename, element, wert.ToString());
         }
         /// <summary>
         /// The file is read and rewritten once per item. A null array throws, unlike the Write
-        /// overloads.
+        /// overloads. Returns false when any item was not added.
         /// </summary>
-        public static void AddElement(string xmlfilename, string element, int[] wert)
+        public static bool AddElement(string xmlfilename, string element, int[] wert)
         {
+            bool ok = true;
             foreach (int w in wert)
             {
-                AddElement(xmlfilename, element, w.ToString());
+                ok &= AddElement(xmlfilename, element, w.ToString());
             }
+            return ok;
         }
-        public static void AddElement(string xmlfilename, string element, long wert)
+        public static bool AddElement(string xmlfilename, string element, long wert)
         {
-            AddElement(xmlfilename, element, wert.ToString());
+            return AddElement(xmlfilename, element, wert.ToString());
         }
-        public static void AddElement(string xmlfilename, string element, long[] wert)
+        public static bool AddElement(string xmlfilename, string element, long[] wert)
         {
+            bool ok = true;
             foreach (long w in wert)
             {
-                AddElement(xmlfilename, element, w.ToString());
+                ok &= AddElement(xmlfilename, element, w.ToString());
             }
+            return ok;
         }
-        public static void AddElement(string xmlfilename, string element, float wert)
+        public static bool AddElement(string xmlfilename, string element, float wert)
         {
-            AddElement(xmlfilename, element, wert.ToString());
+            return AddElement(xmlfilename, element, wert.ToString());
         }
-        public static void AddElement(string xmlfilename, string element, float[] wert)
+        public static bool AddElement(string xmlfilename, string element, float[] wert)
         {
+            bool ok = true;
             foreach (float w in wert)
             {
                 float val = (float)w;
-                AddElement(xmlfilename, element, val.ToString());
+                ok &= AddElement(xmlfilename, element, val.ToString());
             }
+            return ok;
         }
         /// <summary>
         /// Formatted as a double without narrowing, unlike WriteXML.Write(string, double).
         /// </summary>
-        public static void AddElement(string xmlfilename, string element, double wert)
+        public static bool AddElement(string xmlfilename, string element, double wert)
         {
-            AddElement(xmlfilename, element, wert.ToString());
+            return AddElement(xmlfilename, element, wert.ToString());
         }
-        public static void AddElement(string xmlfilename, string element, double[] wert)
+        public static bool AddElement(string xmlfilename, string element, double[] wert)
         {
+            bool ok = true;
             foreach (double w in wert)
             {
                 double val = (double)w;
-                AddElement(xmlfilename, element, val.ToString());
+                ok &= AddElement(xmlfilename, element, val.ToString());
             }
+            return ok;
         }
-        public static void AddElement(string xmlfilename, string element, string[] wert)
+        public static bool AddElement(string xmlfilename, string element, string[] wert)
         {
+            bool ok = true;
             foreach (string w in wert)
             {
-                AddElement(xmlfilename, element, w);
+                ok &= AddElement(xmlfilename, element, w);
             }
+            return ok;
         }
 	}
 }

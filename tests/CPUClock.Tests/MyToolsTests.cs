@@ -84,9 +84,27 @@ namespace CPUClock.Tests
             Assert.Equal(2, r.ReadInt("B", 0));
 
             string missing = Path.Combine(Path.GetDirectoryName(file), "none.xml");
-            WriteXML.AddElement(missing, "A", 1);
-            WriteXML.RemoveAllOf(missing, "A");
+            Assert.False(WriteXML.AddElement(missing, "A", 1));
+            Assert.False(WriteXML.RemoveAllOf(missing, "A"));
             Assert.False(File.Exists(missing));
+        }
+
+        [Fact]
+        public void WritingALockedFileReportsFailure()
+        {
+            WriteXML w = new WriteXML(file);
+            w.Write("A", 1);
+            Assert.True(w.Close());
+            // Another program holds the file open and lets others only read it. (Mono empties the
+            // file all the same when the open for writing fails.)
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.False(WriteXML.AddElement(file, "B", 2));
+                Assert.False(w.Close());
+            }
+            Assert.True(w.Close());
+            Assert.True(WriteXML.AddElement(file, "B", 2));
+            Assert.Equal(new[] { "1", "2" }, new ReadXML(file).ReadStrings("*"));
         }
     }
 
