@@ -98,14 +98,15 @@ namespace MyTools
             try
             {
                 // Append creates the file if needed and writes only at its end.
-                FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Append,
-              System.IO.FileAccess.Write);
+                using (FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Append,
+              System.IO.FileAccess.Write))
+                {
+                    // Encoding.Default is the system ANSI code page, not UTF-8.
+                    StreamWriter m_streamWriter = new StreamWriter(fs, System.Text.Encoding.Default);
 
-                // Encoding.Default is the system ANSI code page, not UTF-8.
-                StreamWriter m_streamWriter = new StreamWriter(fs, System.Text.Encoding.Default);
-
-                m_streamWriter.WriteLine(buffer);
-                m_streamWriter.Close();
+                    m_streamWriter.WriteLine(buffer);
+                    m_streamWriter.Close();
+                }
             }
             catch
             {
@@ -126,9 +127,11 @@ namespace MyTools
                 if (System.IO.File.Exists(filename) == true)
                     System.IO.File.Delete(filename);
 
-                StreamWriter FileDat = System.IO.File.CreateText(filename);
-                FileDat.Write(buffer);
-                FileDat.Close();
+                using (StreamWriter FileDat = System.IO.File.CreateText(filename))
+                {
+                    FileDat.Write(buffer);
+                    FileDat.Close();
+                }
             }
             catch
             {
@@ -175,9 +178,10 @@ namespace MyTools
         /// </summary>
         public static bool Load(string filename, out string buffer, Encoding enc)
         {
+            FileStream fstr = null;
             try
             {
-                FileStream fstr = new System.IO.FileStream(filename, System.IO.FileMode.Open,
+                fstr = new System.IO.FileStream(filename, System.IO.FileMode.Open,
                 System.IO.FileAccess.Read);
                 StreamReader m_streamReader = new StreamReader(fstr, enc);
 
@@ -186,6 +190,7 @@ namespace MyTools
             }
             catch
             {
+                if (fstr != null) fstr.Close();
                 buffer = null;
                 return false;
             }
@@ -196,17 +201,19 @@ namespace MyTools
 
         public static bool Load(string filename, out string buffer)
         {
+            StreamReader m_streamReader = null;
             try
             {
                 // Without an encoding, the reader detects a byte order mark and otherwise reads
                 // UTF-8.
-                StreamReader m_streamReader = new StreamReader(filename);
+                m_streamReader = new StreamReader(filename);
 
                 buffer = m_streamReader.ReadToEnd();
                 m_streamReader.Close();
             }
             catch
             {
+                if (m_streamReader != null) m_streamReader.Close();
                 buffer = null;
                 return false;
             }
@@ -220,9 +227,10 @@ namespace MyTools
         /// </summary>
         public static bool LoadZeilenWeise(string filename, out string[] buffer)
         {
+            FileStream fstr = null;
             try
             {
-                FileStream fstr = new System.IO.FileStream(filename, System.IO.FileMode.Open,
+                fstr = new System.IO.FileStream(filename, System.IO.FileMode.Open,
                 System.IO.FileAccess.Read);
 
                 List<string> a = new List<string>();
@@ -242,6 +250,7 @@ namespace MyTools
             catch (Exception ex)
             {
                 string error = ex.Message;
+                if (fstr != null) fstr.Close();
                 buffer = null;
                 return false;
             }

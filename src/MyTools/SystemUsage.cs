@@ -26,13 +26,17 @@ namespace MyTools
            // instead of throwing.
            try
            {
+               // The counters are shared by all instances; those of an earlier one are released.
+               if (cpuCounter != null) cpuCounter.Dispose();
                cpuCounter = new PerformanceCounter("Processor", "% Processor Time", "_Total");
 
                string instanceName = GetCurrentProcessInstanceName();
    
+               if (cpuCounterInstance != null) cpuCounterInstance.Dispose();
                cpuCounterInstance = new PerformanceCounter("Process", "% Processor Time", instanceName);
     
                // Mono has no "Memory" category; its "Mono Memory" category counts in bytes too.
+               if (ramCounter != null) ramCounter.Dispose();
                if (PerformanceCounterCategory.Exists("Memory"))
                    ramCounter = new PerformanceCounter("Memory", "Available Bytes");
                else

@@ -95,7 +95,7 @@ namespace MyTools
 		protected override void OnPaint (PaintEventArgs pe)
 		{
 			pe.Graphics.FillRectangle(
-				new SolidBrush (Color.DarkBlue),
+				Brushes.DarkBlue,
 				ClientRectangle);
 			// Clamping writes back into m_Value, so Value later returns the clamped number.
 			if (m_Value < Minimum) m_Value = Minimum;
@@ -111,9 +111,10 @@ namespace MyTools
 					(float)(Maximum - Minimum);
 
 				int new_wid = (int) ((ClientRectangle.Width - 4) * pct);
-				pe.Graphics.FillRectangle(
-					new SolidBrush(this.m_Dimm),
-					new Rectangle (2, 2, new_wid, ClientRectangle.Height - 4));
+				using (SolidBrush dimm = new SolidBrush(this.m_Dimm))
+					pe.Graphics.FillRectangle(
+						dimm,
+						new Rectangle (2, 2, new_wid, ClientRectangle.Height - 4));
 			}
 			
 			float pct2 = (float)(m_Value - Minimum) /
@@ -121,7 +122,7 @@ namespace MyTools
 
 			int new_wid2 = (int) ((ClientRectangle.Width - 4) * pct2);
 			pe.Graphics.FillRectangle(
-				new SolidBrush(Color.Yellow),
+				Brushes.Yellow,
 				new Rectangle (2, 2, new_wid2, ClientRectangle.Height - 4));
 		}
 
@@ -150,10 +151,10 @@ namespace MyTools
 				float deltaB = (float)db - b;
 	
 				// Each tick moves a channel by the remaining gap to DarkBlue divided by the ticks
-				// still left.
-				deltaR = deltaR / m_cnt;
-				deltaG = deltaG / m_cnt;
-				deltaB = deltaB / m_cnt;
+				// still left, this one included.
+				deltaR = deltaR / (m_cnt + 1);
+				deltaG = deltaG / (m_cnt + 1);
+				deltaB = deltaB / (m_cnt + 1);
 			
 				r += (byte)deltaR;
 				g += (byte)deltaG;
