@@ -317,8 +317,10 @@ namespace MyTools
             {
                 xmlin = new XmlTextReader(xmlfilename);
                 xmlin.XmlResolver = null;
-                while (xmlin.Read())
+                bool next = false;
+                while (next || xmlin.Read())
                 {
+                    next = false;
                     // The rewrite uses the same encoding the file was read with; the reader knows it
                     // only once it has read.
                     encod = xmlin.Encoding;
@@ -328,9 +330,11 @@ namespace MyTools
                         e.element = xmlin.Name;
                         // Assumes each element holds its text directly, because the value of the
                         // node after the start tag is taken. Nested subtrees come back as flat
-                        // entries under Datas.
+                        // entries under Datas: an element found there instead of text is taken in
+                        // the next round.
                         xmlin.Read();
                         e.tvalue = xmlin.Value;
+                        next = xmlin.NodeType == XmlNodeType.Element;
                         elemente.Add(e);
                     }
                 }
@@ -397,8 +401,10 @@ namespace MyTools
             {
                 xmlin = new XmlTextReader(xmlfilename);
                 xmlin.XmlResolver = null;
-                while (xmlin.Read())
+                bool next = false;
+                while (next || xmlin.Read())
                 {
+                    next = false;
                     encod = xmlin.Encoding;
                     if (xmlin.NodeType == XmlNodeType.Element && xmlin.Name != "Datas")
                     {
@@ -406,6 +412,7 @@ namespace MyTools
                         e.element = xmlin.Name;
                         xmlin.Read();
                         e.tvalue = xmlin.Value;
+                        next = xmlin.NodeType == XmlNodeType.Element;
                         elemente.Add(e);
                     }
                 }

@@ -73,7 +73,7 @@ namespace CPUClock.Tests
         [Fact]
         public void AddElementAppendsLastAndRemoveAllOfKeepsTheOthers()
         {
-            File.WriteAllText(file, "<Datas><A>1</A><B>2</B><A>3</A></Datas>");
+            File.WriteAllText(file, "<Datas><A>1</A><S><B>2</B></S><A>3</A></Datas>");
             WriteXML.AddElement(file, "A", 4);
             Assert.Equal(new[] { 1, 3, 4 }, new ReadXML(file).ReadInts("A"));
             Assert.Equal(new[] { "1", "2", "3", "4" }, new ReadXML(file).ReadStrings("*"));
