@@ -19,7 +19,7 @@ namespace CPUClock
 		private System.Windows.Forms.Label label_ram;
 		private System.Windows.Forms.Label label_cpuname;
 		private System.Windows.Forms.NotifyIcon notifyIcon1;
-		private System.Windows.Forms.MenuItem Quit;
+		private System.Windows.Forms.MenuItem menuItem_show;
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.ContextMenu CrazyInfo;
 		private System.Windows.Forms.MenuItem menuItem3;
@@ -80,7 +80,7 @@ namespace CPUClock
 			this.label_cpuname = new System.Windows.Forms.Label();
 			this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
 			this.CrazyInfo = new System.Windows.Forms.ContextMenu();
-			this.Quit = new System.Windows.Forms.MenuItem();
+			this.menuItem_show = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.menuItem4 = new System.Windows.Forms.MenuItem();
 			this.menuItem3 = new System.Windows.Forms.MenuItem();
@@ -177,17 +177,17 @@ namespace CPUClock
 			// CrazyInfo
 			// 
 			this.CrazyInfo.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					  this.Quit,
+																					  this.menuItem_show,
 																					  this.menuItem2,
 																					  this.menuItem4,
 																					  this.menuItem3,
 																					  this.menuItem1});
 			// 
-			// Quit
+			// menuItem_show
 			// 
-			this.Quit.Index = 0;
-			this.Quit.Text = "CrazyInfo";
-			this.Quit.Click += new System.EventHandler(this.Quit_Click);
+			this.menuItem_show.Index = 0;
+			this.menuItem_show.Text = "CrazyInfo";
+			this.menuItem_show.Click += new System.EventHandler(this.menuItem_show_Click);
 			// 
 			// menuItem2
 			// 
@@ -334,9 +334,9 @@ namespace CPUClock
 			label_usage.Text = "CPU Usage System: " + fUsage.ToString("F2") + " %"; 
 			
 
-			// iRamUsage holds free memory; the 1024 factor puts it in m_maxram's unit, which the
-			// labels treat as bytes.
-			long iRamUsage = MyTools.SystemInfos.GetFreePhysicalMemory()*1024;
+			// The 1024 factor puts free memory in m_maxram's unit, which the labels treat as
+			// bytes.
+			long iRamFree = MyTools.SystemInfos.GetFreePhysicalMemory()*1024;
 
 			//set up and display ram usage
 			progressBar_ramusage.Minimum = 0;
@@ -345,13 +345,13 @@ namespace CPUClock
 
 			try
 			{
-				progressBar_ramusage.Value = (int)(m_maxram/1024 - iRamUsage/1024);
+				progressBar_ramusage.Value = (int)(m_maxram/1024 - iRamFree/1024);
 			}
 			catch {}
 
 			// Used share is 100 minus the free share: 2 GB free of 8 GB gives 75.
-			float iPersent = 100 - ((float)iRamUsage / (float)m_maxram * 100);
-			label_ramusage.Text = "Used RAM: " + ((m_maxram-iRamUsage) / (1024.0f*1024.0f)).ToString("F2")+ " MB    " + iPersent.ToString("F2") +" %"; 
+			float iPersent = 100 - ((float)iRamFree / (float)m_maxram * 100);
+			label_ramusage.Text = "Used RAM: " + ((m_maxram-iRamFree) / (1024.0f*1024.0f)).ToString("F2")+ " MB    " + iPersent.ToString("F2") +" %"; 
 
 			this.Text = MyTools.SET.Name + "  Time: " +System.DateTime.Now.ToLongTimeString();
 		}
@@ -433,7 +433,7 @@ namespace CPUClock
 			this.Close();
 		}
 
-		private void Quit_Click(object sender, System.EventArgs e)
+		private void menuItem_show_Click(object sender, System.EventArgs e)
 		{
 			// Raising TopMost briefly brings the window forward; DoEvents and the pause let that
 			// take effect before the earlier setting returns, and Activate raises the window
