@@ -82,7 +82,7 @@ namespace MyTools
                 {
                     // nodename is an XPath relative to the root element.
                     xmlConfigNode = xmlRoot.SelectSingleNode(nodename);
-                    return (xmlConfigNode != null) ? true : false;
+                    return xmlConfigNode != null;
                 }
                 return true;
 			}
@@ -213,9 +213,8 @@ namespace MyTools
         /// </summary>
         public Color ReadColor(string element)
         {
-            int iColor = ReadInt(element, (int)0);
-            Color col = new Color();
-            col = System.Drawing.Color.FromArgb(iColor);
+            int iColor = ReadInt(element, 0);
+            Color col = System.Drawing.Color.FromArgb(iColor);
             return col;
         }
         /// <summary>
@@ -354,14 +353,14 @@ namespace MyTools
             {
                 return ersatz;
             }
-            float f = (float)0;
+            float f = 0;
             try
             {
                 f = (float)Convert.ToDouble(s);
             }
             catch 
             {
-                f = (float)0;
+                f = 0;
             }
             return f;
         }
@@ -426,18 +425,18 @@ namespace MyTools
         public Font ReadFont(string element)
         {
             string fn = ReadString("FONTNAME_" + element, "Arial");
-            int size = ReadInt("FONTSIZE_" + element, (int)10);
+            int size = ReadInt("FONTSIZE_" + element, 10);
             // The style is stored as FontStyle.ToString(), e.g. "Bold, Italic". The single-space
             // default matches no keyword, so the style stays Regular.
             string style = ReadString("FONTSTYLE_" + element, " ").ToLower();
             FontStyle fs = FontStyle.Regular;
-            if (style.IndexOf("bold", (int)0) != -1) fs |= FontStyle.Bold;
-            if (style.IndexOf("italic", (int)0) != -1) fs |= FontStyle.Italic;
+            if (style.IndexOf("bold", 0) != -1) fs |= FontStyle.Bold;
+            if (style.IndexOf("italic", 0) != -1) fs |= FontStyle.Italic;
             // Regular is zero, so this flag changes nothing.
-            if (style.IndexOf("regular", (int)0) != -1) fs |= FontStyle.Regular;
-            if (style.IndexOf("strikeout", (int)0) != -1) fs |= FontStyle.Strikeout;
-            if (style.IndexOf("underline", (int)0) != -1) fs |= FontStyle.Underline;
-            Font f = new Font(fn,(float)size,fs);
+            if (style.IndexOf("regular", 0) != -1) fs |= FontStyle.Regular;
+            if (style.IndexOf("strikeout", 0) != -1) fs |= FontStyle.Strikeout;
+            if (style.IndexOf("underline", 0) != -1) fs |= FontStyle.Underline;
+            Font f = new Font(fn,size,fs);
             return f;
         }
         public long[] ReadLongs(string element, long[] ersatz)
@@ -467,7 +466,7 @@ namespace MyTools
             float[] ar = new float[sarr.Length];
             for (int i=0; i < sarr.Length; i++)
             {
-                ar[i] = (float)0;
+                ar[i] = 0;
                 try
                 {
                     ar[i] = (float)Convert.ToDouble(sarr[i]);
@@ -526,7 +525,7 @@ namespace MyTools
             float[] ar = new float[sarr.Length];
             for (int i=0; i < sarr.Length; i++)
             {
-                ar[i] = (float)0;
+                ar[i] = 0;
                 try
                 {
                     ar[i] = (float)Convert.ToDouble(sarr[i]);

@@ -60,9 +60,7 @@ namespace MyTools
             }
             // The fallback is a boxed int 0. The string getters turn it into an empty string by
             // catching the exception their cast then throws.
-            object o = new Object();
-            o = 0;
-            return o;
+            return 0;
         }
         /// <summary>
         /// One entry per object, with null for objects lacking the property. Returns null when

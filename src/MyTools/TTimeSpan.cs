@@ -19,17 +19,16 @@ namespace MyTools
         }
         public static long SecDiff(TimeSpan t1, TimeSpan t2)
         {
-            // One tick is 100 ns, so 10,000,000 ticks make a second; integer division truncates
-            // toward zero, so 1.9 s gives 1 and -1.9 s gives -1.
-            return Convert.ToInt64((t2.Ticks - t1.Ticks) / 10000000);
+            // Integer division truncates toward zero, so 1.9 s gives 1 and -1.9 s gives -1.
+            return (t2.Ticks - t1.Ticks) / TimeSpan.TicksPerSecond;
         }
         public static long MinDiff(TimeSpan t1, TimeSpan t2)
         {
-            return Convert.ToInt64((t2.Ticks - t1.Ticks) / 600000000);
+            return (t2.Ticks - t1.Ticks) / TimeSpan.TicksPerMinute;
         }
         public static long HourDiff(TimeSpan t1, TimeSpan t2)
         {
-            return Convert.ToInt64((t2.Ticks - t1.Ticks) / 36000000000);
+            return (t2.Ticks - t1.Ticks) / TimeSpan.TicksPerHour;
         }
         public static DateTime DT(TimeSpan zeit, DateTime date)
         {
@@ -56,7 +55,7 @@ namespace MyTools
         public static DateTime DateTimeAddSEC(DateTime source, long sec)
         {
             // The product can exceed the range of long for very large second counts.
-            long secTime = 10000000 * sec;
+            long secTime = TimeSpan.TicksPerSecond * sec;
             DateTime result = source;
             result = result.AddTicks(secTime);
             return result;
@@ -86,7 +85,6 @@ namespace MyTools
 
         public static string HM_ToString(TimeSpan t1, TimeSpan t2)
         {
-            long sec = (SecDiff(t1, t2)) % 60;
             long min = (MinDiff(t1, t2)) % 60;
             long hour = (HourDiff(t1, t2));
             string ret = hour.ToString("D2") + ":" + min.ToString("D2");
@@ -95,7 +93,6 @@ namespace MyTools
 
         public static string HM_ToString(long sec)
         {
-            long secO = (sec) % 60;
             long min = (sec / 60) % 60;
             long hour = (sec / 3600);
             string ret = hour.ToString("D2") + ":" + min.ToString("D2");

@@ -207,8 +207,7 @@ namespace MyTools
             }
             foreach (float i in inhalt)
             {
-                float val = (float)i;
-                Write(element, val.ToString());
+                Write(element, i.ToString());
             }
         }
         public void Write(string element, long inhalt)
@@ -262,7 +261,7 @@ namespace MyTools
                 xmlout.WriteStartElement("Datas");
                 for (int i = 0; i < elemente.Count; i++)
                 {
-                    Data dat2 = (Data)elemente[i];            
+                    Data dat2 = elemente[i];            
                     if (dat2.startelement != "") 
                     {
                         xmlout.WriteStartElement(dat2.startelement);
@@ -360,7 +359,7 @@ namespace MyTools
                 xmlout.WriteStartElement("Datas");
                 for (int i = 0; i < elemente.Count; i++)
                 {
-                    Eintrag dat2 = (Eintrag)elemente[i];
+                    Eintrag dat2 = elemente[i];
                     // Entries with empty text are dropped on rewrite.
                     if (dat2.element != "" && dat2.tvalue != "")
                     {
@@ -439,7 +438,7 @@ namespace MyTools
                 xmlout.WriteStartElement("Datas");
                 for (int i = 0; i < elemente.Count; i++)
                 {
-                    Eintrag dat2 = (Eintrag)elemente[i];
+                    Eintrag dat2 = elemente[i];
                     if (dat2.element != "" && dat2.tvalue != "")
                     {
                         xmlout.WriteElementString(dat2.element, dat2.tvalue);
@@ -505,8 +504,7 @@ namespace MyTools
             bool ok = true;
             foreach (float w in wert)
             {
-                float val = (float)w;
-                ok &= AddElement(xmlfilename, element, val.ToString());
+                ok &= AddElement(xmlfilename, element, w.ToString());
             }
             return ok;
         }
@@ -522,8 +520,7 @@ namespace MyTools
             bool ok = true;
             foreach (double w in wert)
             {
-                double val = (double)w;
-                ok &= AddElement(xmlfilename, element, val.ToString());
+                ok &= AddElement(xmlfilename, element, w.ToString());
             }
             return ok;
         }
