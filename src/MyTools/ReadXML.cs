@@ -14,8 +14,8 @@ namespace MyTools
 		//Deklarieren der erforderlichen Hilfselemente
 		private XmlDocument xmlDoc;
 		/// <summary>
-		/// Holds the whole file as text. Every read goes either against the root element or against
-		/// the node chosen by SelectNode.
+		/// The root element of the file text held in stringbuffer. Every read goes either against it
+		/// or against the node chosen by SelectNode.
 		/// </summary>
 		private XmlElement xmlRoot;
 		private XmlNode xmlConfigNode;
